@@ -43,20 +43,20 @@ Loaded();
 MissionScene scene = Scenes.Mission(Engine.LoadedScene);
 Run(1);
 Console.WriteLine("== Mission started");
-Screen();
+ShowScreen();
 scene.drawLine.ink = 35;
 Run(1);
 Console.WriteLine("== Ink drawn down to 35");
-Screen();
+ShowScreen();
 
 Engine.Frame(1f / 60, KeyCode.Escape);
 Run(0.5f);
 Console.WriteLine("== Escape: paused");
-Screen();
+ShowScreen();
 Engine.Frame(1f / 60, KeyCode.Escape);
 Run(0.5f);
 Console.WriteLine("== Escape: resumed");
-Screen();
+ShowScreen();
 scene.ui.SoundSettingsButton();
 Console.WriteLine($"== Sound button: volume {AudioListener.volume}, icon \"{scene.ui.soundSettings.GetComponent<Image>().sprite.name}\"");
 scene.ui.SoundSettingsButton();
@@ -76,7 +76,7 @@ else
     Run(0.1f);
     Console.WriteLine($"== Mission {(outcome == "win" ? "won" : "lost")}");
 }
-Screen();
+ShowScreen();
 foreach (Transform t in scene.ui.EndMissionUI.transform)
 {
     string text = t.GetComponent<TextMeshProUGUI>()?.text ?? t.GetComponent<Text>()?.text;
@@ -109,7 +109,7 @@ void Loaded()
     Console.WriteLine($"   loaded scene {Engine.LoadedScene}: biome {options.GetBiome()}, mission {options.GetMissionNumber()}, endless {options.IsInfinitiveMission()}, timeScale {Time.timeScale}");
 }
 
-void Screen()
+void ShowScreen()
 {
     Text title = scene.ui.title.GetComponent<Text>();
     Color c = title.color;
