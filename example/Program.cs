@@ -19,7 +19,7 @@ for (int i = 0; i < mission; i++)
 PlayerPrefs.SetInt(InfinitiveMissionButton.HIGHT_SCORE_KEY, 250);
 
 MenuScene menu = Scenes.Menu();
-Run(0.1f);
+Scenes.Run(0.1f);
 for (int i = 0; i < menu.missionButtons.Length; i++)
     menu.missionButtons[i].Setup(i, (Biome)biome);
 Console.WriteLine($"== Level select, biome {(Biome)biome}");
@@ -41,20 +41,20 @@ else
 Loaded();
 
 MissionScene scene = Scenes.Mission(Engine.LoadedScene);
-Run(1);
+Scenes.Run(1);
 Console.WriteLine("== Mission started");
 ShowScreen();
 scene.drawLine.ink = 35;
-Run(1);
+Scenes.Run(1);
 Console.WriteLine("== Ink drawn down to 35");
 ShowScreen();
 
 Engine.Frame(1f / 60, KeyCode.Escape);
-Run(0.5f);
+Scenes.Run(0.5f);
 Console.WriteLine("== Escape: paused");
 ShowScreen();
 Engine.Frame(1f / 60, KeyCode.Escape);
-Run(0.5f);
+Scenes.Run(0.5f);
 Console.WriteLine("== Escape: resumed");
 ShowScreen();
 scene.ui.SoundSettingsButton();
@@ -66,14 +66,14 @@ if (outcome == "die")
 {
     ScoreManager.Instance.presentScore = score;
     scene.ui.PlayerDead();
-    Run(2);
+    Scenes.Run(2);
     Console.WriteLine($"== Died with score {score}; stored high score {PlayerPrefs.GetInt(InfinitiveMissionButton.HIGHT_SCORE_KEY)}");
 }
 else
 {
     MissionManager.victoryMission = outcome == "win";
     scene.ui.EndMissionGUI();
-    Run(0.1f);
+    Scenes.Run(0.1f);
     Console.WriteLine($"== Mission {(outcome == "win" ? "won" : "lost")}");
 }
 ShowScreen();
@@ -96,12 +96,6 @@ else
 }
 Loaded();
 return 0;
-
-void Run(float seconds)
-{
-    for (int frames = (int)(seconds * 60); frames > 0; frames--)
-        Engine.Frame();
-}
 
 void Loaded()
 {

@@ -36,6 +36,13 @@ public static class Scenes
     /// <summary>As many mission buttons as the largest biome has missions.</summary>
     public const int MissionButtonPool = 11;
 
+    /// <summary>Runs the engine for the given seconds, sixty frames a second.</summary>
+    public static void Run(float seconds)
+    {
+        for (int frames = (int)(seconds * 60); frames > 0; frames--)
+            Engine.Frame();
+    }
+
     public static MenuScene Menu()
     {
         SceneManager.LoadScene("MainMenu");

@@ -14,12 +14,6 @@ public class GameTests
         PlayerPrefs.SetInt("CurrentPlane", 0);
     }
 
-    private static void Run(float seconds)
-    {
-        for (int frames = (int)(seconds * 60); frames > 0; frames--)
-            Engine.Frame();
-    }
-
     /// <summary>Loads a mission the way the menu does and plays its first second.</summary>
     private static MissionScene Play(int biome, int mission)
     {
@@ -28,7 +22,7 @@ public class GameTests
         else
             GamePrefsManager.Induce.LoadMission(biome, mission);
         MissionScene scene = Scenes.Mission(Engine.LoadedScene);
-        Run(1);
+        Scenes.Run(1);
         return scene;
     }
 
@@ -62,7 +56,7 @@ public class GameTests
         MissionScene scene = Play(0, 1);
         scene.drawLine.isMousePressed = true;
         scene.drawLine.ink = 47;
-        Run(1);
+        Scenes.Run(1);
         float[] alphas = CellAlphas(scene);
         Assert.All(alphas.Take(6), a => Assert.Equal(0, a));
         Assert.All(alphas.Skip(6), a => Assert.Equal(1, a));
@@ -72,9 +66,9 @@ public class GameTests
 
         // Idle, with cell 0 faded: the first lit cell flashes, the others stay lit.
         scene.drawLine.isMousePressed = false;
-        Run(0.2f);
+        Scenes.Run(0.2f);
         float flashing = CellAlphas(scene)[6];
-        Run(0.1f);
+        Scenes.Run(0.1f);
         Assert.InRange(flashing, 0.05f, 0.99f);
         Assert.NotEqual(flashing, CellAlphas(scene)[6]);
         Assert.Equal(1, CellAlphas(scene)[7]);
@@ -84,7 +78,7 @@ public class GameTests
         scene = Play(0, 1);
         scene.drawLine.isMousePressed = true;
         scene.drawLine.ink = 47;
-        Run(1);
+        Scenes.Run(1);
         Assert.Equal(3, CellAlphas(scene).Count(a => a == 1));
     }
 
@@ -166,7 +160,7 @@ public class GameTests
     {
         MissionScene scene = Play(1, 2);
         scene.ui.PressButtonPause();
-        Run(0.5f);
+        Scenes.Run(0.5f);
         Assert.Equal(0, Time.timeScale);
         Assert.False(scene.ui.pause.activeSelf);
         Assert.True(scene.ui.play.activeSelf && scene.ui.restart.activeSelf && scene.ui.soundSettings.activeSelf);
@@ -175,7 +169,7 @@ public class GameTests
         Assert.True(scene.drawLine.recharge);
 
         Engine.Frame(1f / 60, KeyCode.Escape);
-        Run(0.5f);
+        Scenes.Run(0.5f);
         Assert.Equal(1, Time.timeScale);
         Assert.True(scene.ui.pause.activeSelf);
         Assert.False(scene.ui.play.activeSelf);
@@ -229,10 +223,10 @@ public class GameTests
     {
         MissionScene scene = Play(1, 2);
         scene.ui.PlayerDead();
-        Run(0.5f);
+        Scenes.Run(0.5f);
         Assert.True(InGameUIManagerScript.playerDead);
         Assert.False(scene.ui.EndMissionUI.activeSelf);
-        Run(0.5f);
+        Scenes.Run(0.5f);
         Assert.True(scene.ui.EndMissionUI.activeSelf);
         Assert.Equal("DEFEAT", scene.End("FinalMissionText").GetComponent<TextMeshProUGUI>().text);
         Assert.False(scene.End("NextMission").activeSelf);
@@ -249,12 +243,12 @@ public class GameTests
         MissionScene scene = Play(0, -1);
         ScoreManager.Instance.presentScore = 300;
         scene.ui.PlayerDead();
-        Run(1.2f);
+        Scenes.Run(1.2f);
         Assert.Equal("NEW\nHIGHSCORE", scene.End("FinalMissionText").GetComponent<TextMeshProUGUI>().text);
         Assert.Equal("250", scene.End("FinalScore").GetComponent<Text>().text);
         Assert.NotEqual("300", scene.End("Score").GetComponent<Text>().text);
         Assert.False(scene.End("NextMission").activeSelf || scene.End("BuyPlanes").activeSelf);
-        Run(1);
+        Scenes.Run(1);
         Assert.Equal("300", scene.End("Score").GetComponent<Text>().text);
         Assert.Equal(300, PlayerPrefs.GetInt(InfinitiveMissionButton.HIGHT_SCORE_KEY));
         Assert.Equal(coins + 300, PlayerPrefs.GetInt("coins"));
@@ -262,7 +256,7 @@ public class GameTests
         scene = Play(0, -1);
         ScoreManager.Instance.presentScore = 100;
         scene.ui.PlayerDead();
-        Run(2);
+        Scenes.Run(2);
         Assert.Equal("SCORE", scene.End("FinalMissionText").GetComponent<TextMeshProUGUI>().text);
         Assert.Equal(300, PlayerPrefs.GetInt(InfinitiveMissionButton.HIGHT_SCORE_KEY));
     }
