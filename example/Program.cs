@@ -107,9 +107,7 @@ void ShowScreen()
 {
     Text title = scene.ui.title.GetComponent<Text>();
     Color c = title.color;
-    Transform meter = scene.inkStatus.transform;
-    string cells = string.Concat(Enumerable.Range(0, meter.childCount).Select(i => meter.GetChild(i).GetComponent<SpriteRenderer>().color.a)
-        .Select(a => a >= 0.99f ? '#' : a > 0.01f ? '+' : '.'));
+    string cells = string.Concat(scene.CellAlphas().Select(a => a >= 0.99f ? '#' : a > 0.01f ? '+' : '.'));
     Console.WriteLine($"   title \"{title.text}\" size {title.fontSize} colour ({(int)(c.r * 255)}, {(int)(c.g * 255)}, {(int)(c.b * 255)}, a {c.a:0.##})");
     Console.WriteLine($"   \"{scene.inkText.text}\"  meter [{cells}]  timeScale {Time.timeScale}  volume {AudioListener.volume}");
     Console.WriteLine($"   pause {Shown(scene.ui.pause)}, play {Shown(scene.ui.play)}, restart {Shown(scene.ui.restart)}, menu {Shown(scene.ui.backToMenu)}, sound {Shown(scene.ui.soundSettings)}, pause button {(scene.ui.pause.GetComponent<Button>().interactable ? "interactable" : "not interactable")}, fader a {scene.screenFader.GetComponent<Image>().color.a:0.##}, end screen {Shown(scene.ui.EndMissionUI)}");

@@ -1,6 +1,7 @@
 // The engine's part: builds in code the objects that the level-select menu and the mission scene
 // hold, with their inspector fields filled, as loading the scene would. Used by the example and
 // the tests.
+using System.Linq;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 using UnityEngine.UI;
@@ -28,6 +29,13 @@ public class MissionScene
         foreach (Transform t in ui.EndMissionUI.transform)
             if (t.name == name) return t.gameObject;
         return null;
+    }
+
+    /// <summary>The alpha of each ink meter cell, in child order.</summary>
+    public float[] CellAlphas()
+    {
+        Transform meter = inkStatus.transform;
+        return Enumerable.Range(0, meter.childCount).Select(i => meter.GetChild(i).GetComponent<SpriteRenderer>().color.a).ToArray();
     }
 }
 

@@ -2,6 +2,7 @@
 // camera, audio and sprites. Not Unity; only what src/ calls.
 using System;
 using System.Collections.Generic;
+using System.Linq;
 
 namespace UnityEngine
 {
@@ -90,15 +91,8 @@ namespace UnityEngine
     {
         public float orthographicSize = 5;
 
-        public static Camera main
-        {
-            get
-            {
-                foreach (GameObject go in GameObject.all)
-                    if (go.activeInHierarchy && go.GetComponent<Camera>() != null) return go.GetComponent<Camera>();
-                return null;
-            }
-        }
+        public static Camera main =>
+            GameObject.all.Where(go => go.activeInHierarchy).Select(go => go.GetComponent<Camera>()).FirstOrDefault(c => c != null);
 
         public Vector3 ScreenToWorldPoint(Vector3 point)
         {

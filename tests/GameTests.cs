@@ -26,12 +26,6 @@ public class GameTests
         return scene;
     }
 
-    private static float[] CellAlphas(MissionScene scene)
-    {
-        Transform meter = scene.inkStatus.transform;
-        return Enumerable.Range(0, meter.childCount).Select(i => meter.GetChild(i).GetComponent<SpriteRenderer>().color.a).ToArray();
-    }
-
     private static MenuScene Menu(Biome biome)
     {
         MenuScene menu = Scenes.Menu();
@@ -57,7 +51,7 @@ public class GameTests
         scene.drawLine.isMousePressed = true;
         scene.drawLine.ink = 47;
         Scenes.Run(1);
-        float[] alphas = CellAlphas(scene);
+        float[] alphas = scene.CellAlphas();
         Assert.All(alphas.Take(6), a => Assert.Equal(0, a));
         Assert.All(alphas.Skip(6), a => Assert.Equal(1, a));
         Color lit = scene.inkStatus.transform.GetChild(9).GetComponent<SpriteRenderer>().color;
@@ -67,11 +61,11 @@ public class GameTests
         // Idle, with cell 0 faded: the first lit cell flashes, the others stay lit.
         scene.drawLine.isMousePressed = false;
         Scenes.Run(0.2f);
-        float flashing = CellAlphas(scene)[6];
+        float flashing = scene.CellAlphas()[6];
         Scenes.Run(0.1f);
         Assert.InRange(flashing, 0.05f, 0.99f);
-        Assert.NotEqual(flashing, CellAlphas(scene)[6]);
-        Assert.Equal(1, CellAlphas(scene)[7]);
+        Assert.NotEqual(flashing, scene.CellAlphas()[6]);
+        Assert.Equal(1, scene.CellAlphas()[7]);
 
         // The second plane holds more ink, so the same ink lights fewer cells.
         PlayerPrefs.SetInt("CurrentPlane", 1);
@@ -79,7 +73,7 @@ public class GameTests
         scene.drawLine.isMousePressed = true;
         scene.drawLine.ink = 47;
         Scenes.Run(1);
-        Assert.Equal(3, CellAlphas(scene).Count(a => a == 1));
+        Assert.Equal(3, scene.CellAlphas().Count(a => a == 1));
     }
 
     [Fact]
