@@ -6,7 +6,7 @@ using UnityEngine.SceneManagement;
 /// </summary>
 public class GamePrefsManager
 {
-    public static GamePrefsManager Induce { get; } = new GamePrefsManager();
+    public static GamePrefsManager Instance { get; } = new GamePrefsManager();
 
     private const string COINS_KEY = "coins";
 

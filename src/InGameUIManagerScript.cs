@@ -260,7 +260,7 @@ public class InGameUIManagerScript : MonoBehaviour
         {
             // The score is added before the stored high score is read, so isNewHighscore compares
             // against the value read after that call.
-            GamePrefsManager.Induce.AddScore(ScoreManager.Instance.presentScore);
+            GamePrefsManager.Instance.AddScore(ScoreManager.Instance.presentScore);
 
             // Strictly greater: equalling the best score does not count as a new high score.
             bool isNewHighscore = ScoreManager.Instance.presentScore > PlayerPrefs.GetInt(InfinitiveMissionButton.HIGHT_SCORE_KEY, 0);

@@ -68,7 +68,7 @@ public class InfinitiveMissionButton : BiomeButton
 
 	public void OnButtonClick()
 	{
-		GamePrefsManager.Induce.LoadInfinitiveMission(biomeIndex);
+		GamePrefsManager.Instance.LoadInfinitiveMission(biomeIndex);
 	}
 
 	public override void Turn(bool on)

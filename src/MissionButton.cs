@@ -149,6 +149,6 @@ public class MissionButton : MonoBehaviour
     public void OnButtonClick()
     {
         AudioContainer.PlaySound(SoundType.ButtonSound);
-        GamePrefsManager.Induce.LoadMission((int)biome, index);
+        GamePrefsManager.Instance.LoadMission((int)biome, index);
     }
 }

@@ -18,9 +18,9 @@ public class GameTests
     private static MissionScene Play(int biome, int mission)
     {
         if (mission == -1)
-            GamePrefsManager.Induce.LoadInfinitiveMission(biome);
+            GamePrefsManager.Instance.LoadInfinitiveMission(biome);
         else
-            GamePrefsManager.Induce.LoadMission(biome, mission);
+            GamePrefsManager.Instance.LoadMission(biome, mission);
         MissionScene scene = Scenes.Mission(Engine.LoadedScene);
         Scenes.Run(1);
         return scene;
