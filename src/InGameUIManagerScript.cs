@@ -176,14 +176,14 @@ public class InGameUIManagerScript : MonoBehaviour
         Color textColor = titleText.color;
         Color outlineColor = titleOutline.effectColor;
 
-        float pastTime = timeDisappering;
+        float remainingTime = timeDisappering;
         while (true)
         {
             timeDelay -= Time.deltaTime;
             if (timeDelay <= 0)
             {
-                pastTime -= Time.deltaTime;
-                float t = pastTime / timeDisappering;
+                remainingTime -= Time.deltaTime;
+                float t = remainingTime / timeDisappering;
 
                 float k = Mathf.SmoothStep(0, 1, t);
                 textColor.a = k;
@@ -434,11 +434,11 @@ public class InGameUIManagerScript : MonoBehaviour
         // Float steps may not land on exactly 1, so the last frame can fall a little short of max.
         for(float k = 0; k <= 1f; k += 0.05f)
         {
-            float angel = k * Mathf.PI / 2;
-            float _i = Mathf.Sin(angel);
+            float angle = k * Mathf.PI / 2;
+            float eased = Mathf.Sin(angle);
             for (int i = 0; i < transforms.Length; i++)
             {
-                transforms[i].position = new Vector2(transforms[i].position.x, min + (_i * (max - min)));
+                transforms[i].position = new Vector2(transforms[i].position.x, min + (eased * (max - min)));
             }
             yield return null;
         }
