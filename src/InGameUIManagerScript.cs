@@ -105,15 +105,6 @@ public class InGameUIManagerScript : MonoBehaviour
         // count from 1, so mission 0 reads "LEVEL 1".
         int levelNum = currentBiome == 0 ? GameOptions.Instance.GetMissionNumber() : GameOptions.Instance.GetMissionNumber() + 1;
 
-        if (currentBiome == 0)
-        {
-            levelNum = GameOptions.Instance.GetMissionNumber();
-        }
-        else
-        {
-            levelNum = GameOptions.Instance.GetMissionNumber() + 1;
-        }
-
         Color textColor = titleText.color;
         textColor.a = 1f;
         titleText.color = textColor;
@@ -124,7 +115,6 @@ public class InGameUIManagerScript : MonoBehaviour
 
         // Target size of the title grow-in; the size eases from 0 to 144 over animationTime.
         int fontSize = 144;
-        float countingSpeedMultiplier = 1f;
         float startTime = Time.time;
 
         GameOptions gameOptionsScript = GameOptions.Instance;
@@ -151,7 +141,6 @@ public class InGameUIManagerScript : MonoBehaviour
         while (true)
         {
             float t = ((Time.time - startTime) / animationTime);
-            countingSpeedMultiplier = 1f * t;
             titleText.fontSize = (int)(fontSize * Mathf.SmoothStep(0, 1, t));
             // Clamped to 1 because the first frames give 0 (t near 0), and a font size of 0 is not
             // useful.
@@ -159,7 +148,6 @@ public class InGameUIManagerScript : MonoBehaviour
             // Breaks only after t passes 1, so the last frame has already set the full 144.
             if (t > 1)
             {
-                countingSpeedMultiplier = 1f;
                 break;
             }
 
@@ -293,7 +281,7 @@ public class InGameUIManagerScript : MonoBehaviour
                 }
                 else if (t.name == "Retry")
                 {
-                    (t as RectTransform).sizeDelta = new Vector2(240, 240);
+                    t.sizeDelta = new Vector2(240, 240);
                     // Centres Retry horizontally and puts it at 1/3.5 of the screen height, in
                     // world space via the main camera.
                     t.transform.position = new Vector3(Camera.main.ScreenToWorldPoint(new Vector3(Screen.width / 2, 0, 0)).x, Camera.main.ScreenToWorldPoint(new Vector3(0, Screen.height / 3.5f, 0)).y);
