@@ -37,10 +37,7 @@ public class InkStatus_Script : MonoBehaviour
         for(int i = 0; i < transform.childCount; ++i)
         {
             spriteInkCells[i] = transform.GetChild(i).GetComponent<SpriteRenderer>();
-            Color oldColor = spriteInkCells[i].color;
-            oldColor = cellColors[0] ; 
-            spriteInkCells[i].color = oldColor;
-
+            spriteInkCells[i].color = cellColors[0];
         }
     }
 
