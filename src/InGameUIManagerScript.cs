@@ -82,7 +82,7 @@ public class InGameUIManagerScript : MonoBehaviour
 
         // Only the first three biomes have their own title colours; biome 3 and above fall back to
         // the first entry.
-        if ((int)GameOptions.Instance.GetBiome() >= 3)
+        if (currentBiome >= 3)
         {
             titleText.color = titlesColors[0];
             titleOutline.effectColor = outlineColors[0];
@@ -93,7 +93,7 @@ public class InGameUIManagerScript : MonoBehaviour
             titleOutline.effectColor = outlineColors[currentBiome];
         }
 
-        StartCoroutine(ShowTitle(0.1f, 0.5f, titleText, title.GetComponent<NicerOutline>()));
+        StartCoroutine(ShowTitle(0.1f, 0.5f, titleText, titleOutline));
     }
     private IEnumerator ShowTitle(float timeDelay, float animationTime, Text titleText, NicerOutline titleOutline)
     {
@@ -122,7 +122,7 @@ public class InGameUIManagerScript : MonoBehaviour
         {
             titleText.text = "INFINITIVE";
         }
-        else if ((int)gameOptionsScript.GetBiome() == 0)
+        else if (currentBiome == 0)
         {
             if (gameOptionsScript.GetMissionNumber() == 0)
             {
